@@ -27,12 +27,13 @@ public class JobTests
         return Engine.objects.Where(o => o.name.EndsWith("(Clone)")).ToArray();
     }
 
-    private static void AssertWholeUnits(Vector3 p, int maxX, int maxY)
+    // Saws and pickups stand at whole units, x from -9 to 8 and y from -5 to 4.
+    private static void AssertWholeUnits(Vector3 p)
     {
         Assert.Equal(MathF.Round(p.x), p.x);
         Assert.Equal(MathF.Round(p.y), p.y);
-        Assert.InRange(p.x, -maxX - 1, maxX);
-        Assert.InRange(p.y, -maxY - 1, maxY);
+        Assert.InRange(p.x, -9, 8);
+        Assert.InRange(p.y, -5, 4);
     }
 
     private static SpawnBolaEspinho Balls()
@@ -152,7 +153,7 @@ public class JobTests
         Assert.Empty(Clones());
         RunUntil(2.1f);
         GameObject saw = Assert.Single(Clones());
-        AssertWholeUnits(saw.transform.position, 8, 4);
+        AssertWholeUnits(saw.transform.position);
         Assert.Equal(1, saw.GetComponent<SpriteRenderer>().sortingOrder);
         RunUntil(10.4f);
         Assert.Single(Clones());
@@ -178,7 +179,7 @@ public class JobTests
         Assert.Empty(Clones());
         RunUntil(2.1f);
         GameObject pickup = Assert.Single(Clones());
-        AssertWholeUnits(pickup.transform.position, 8, 4);
+        AssertWholeUnits(pickup.transform.position);
         SpriteRenderer renderer = pickup.GetComponent<SpriteRenderer>();
         int index = Array.IndexOf(tempos.varivelImgTempo, renderer.sprite);
         Assert.InRange(index, 0, 2);
