@@ -97,12 +97,12 @@ public class SpawnEspinhos : MonoBehaviour
 
 
             // && binds tighter than ||, so each side tests only its own spike's limit.
-            if(selectEspinho == 0 && spikes[selectEspinho].transform.position.x <= avanca || selectEspinho == 1 && spikes[selectEspinho].transform.position.x >= avanca)
+            if(paraDeAndar && (selectEspinho == 0 && spikes[selectEspinho].transform.position.x <= avanca || selectEspinho == 1 && spikes[selectEspinho].transform.position.x >= avanca))
             {
                 fezSom = false;
                 paraDeAndar = false;
-                // This branch stays true on every frame while the spike sits past its limit, so a
-                // coroutine is started each of those frames, not once.
+                // Clearing paraDeAndar keeps this branch from running again while the spike sits
+                // past its limit, so the coroutine starts once per advance.
                 StartCoroutine(TempoDeVolta());           
             }
             if (voltar)
@@ -133,7 +133,7 @@ public class SpawnEspinhos : MonoBehaviour
                 fazerSom();
                 spikes[selectEspinho].transform.position = new Vector3(spikes[selectEspinho].transform.position.x, y, spikes[selectEspinho].transform.position.z);
             }                 
-            if(selectEspinho == 2 && spikes[selectEspinho].transform.position.y >= avanca || selectEspinho == 3 && spikes[selectEspinho].transform.position.y <= avanca)
+            if(paraDeAndar && (selectEspinho == 2 && spikes[selectEspinho].transform.position.y >= avanca || selectEspinho == 3 && spikes[selectEspinho].transform.position.y <= avanca))
             {
                 paraDeAndar = false;
                 fezSom = false;

@@ -94,7 +94,7 @@ public class JobTests
         float[] stop = { 11.31f - d, -11.31f + d, -6.61f, 6.61f };
         SpawnEspinhos spawner = new GameObject("Espinhos").AddComponent<SpawnEspinhos>();
         spawner.diferencaTelas = d;
-        spawner.tempoSpawn = 1;
+        spawner.tempoSpawn = 3;
         spawner.somSpikes = new AudioClip { name = "somSpikes" };
         spawner.spikes = new GameObject[4];
         for (int i = 0; i < 4; i++)
@@ -113,6 +113,8 @@ public class JobTests
         Func<int> sounds = () => console.ToString().Split('\n').Count(line => line.Contains("somSpikes"));
 
         bool[] seen = new bool[4];
+        // The next spike comes tempoSpawn after the last one starts back, the first one after the start.
+        float retreat = 0;
         for (int cycle = 0; cycle < 60 && seen.Contains(false); cycle++)
         {
             int soundsBefore = sounds();
@@ -125,6 +127,7 @@ public class JobTests
             }
             Assert.NotEqual(-1, moving);
             float start = Time.time;
+            Assert.InRange(start - retreat, 3 - 0.1f, 3 + 0.1f);
             float deepest = 0;
             while (depth(moving) > 0.001f && Time.time < start + 30)
             {
@@ -134,6 +137,7 @@ public class JobTests
             float travel = Math.Abs(stop[moving] - rest[moving]);
             Assert.InRange(deepest, travel - 0.001f, travel + 0.03f);
             Assert.InRange(Time.time - start, 2 * travel + 5 - 0.1f, 2 * travel + 5 + 0.1f);
+            retreat = start + travel + 5;
             Assert.Equal(2, sounds() - soundsBefore);
             RunUntil(Time.time + 1);
             Assert.InRange(depth(moving), -0.03f, 0.001f);
