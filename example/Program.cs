@@ -23,7 +23,7 @@ espinhos.diferencaTelas = 0.5f;
 espinhos.tempoSpawn = 3;
 espinhos.somSpikes = new AudioClip { name = "somSpikes" };
 // The spikes at rest: right, left, bottom and top.
-Vector3[] rest = { new Vector3(12.46f - 0.5f, 0, 0), new Vector3(-12.46f + 0.5f, 0, 0), new Vector3(0, -7.69f, 0), new Vector3(0, 7.69f, 0) };
+Vector3[] rest = { new Vector3(12.46f - espinhos.diferencaTelas, 0, 0), new Vector3(-12.46f + espinhos.diferencaTelas, 0, 0), new Vector3(0, -7.69f, 0), new Vector3(0, 7.69f, 0) };
 espinhos.spikes = new GameObject[4];
 for (int i = 0; i < 4; i++)
 {
