@@ -127,7 +127,7 @@ public class JobTests
             }
             Assert.NotEqual(-1, moving);
             float start = Time.time;
-            Assert.InRange(start - retreat, 3 - 0.1f, 3 + 0.1f);
+            Assert.InRange(start - retreat, spawner.tempoSpawn - 0.1f, spawner.tempoSpawn + 0.1f);
             float deepest = 0;
             while (depth(moving) > 0.001f && Time.time < start + 30)
             {
